@@ -1,0 +1,22 @@
+using UnityEngine;
+
+
+public class Profiler : MonoBehaviour
+{
+    int CPU;
+
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        var fps = 1f / Time.deltaTime;
+        // Managed heap size in bytes. The log uses integer division by 1024 to show KB.
+        CPU = (int)System.GC.GetTotalMemory(false);
+
+        Debug.Log("CPU:" + (CPU/1024).ToString());
+        Debug.Log("fps:" + fps.ToString());
+    }
+}
