@@ -249,7 +249,8 @@ public class GazeView : MonoBehaviour
 
     private void ConbineSSAndHM_Method()
     {
-        Bitmap bmp = new Bitmap(gazeViewSceenShot_1Second);
+        // Read and written through streams, so the Windows-style relative paths open on Mono too.
+        Bitmap bmp = new Bitmap(new MemoryStream(File.ReadAllBytes(gazeViewSceenShot_1Second)));
         Bitmap icon = new Bitmap(Application.dataPath + "/../YOUR_RECORD/" + playDate + "_HM.png");
 
         // Graphicsオブジェクトを作成
@@ -260,7 +261,7 @@ public class GazeView : MonoBehaviour
         g.DrawImage(icon, 0, 0, icon.Width, icon.Height);
         g.Dispose();
 
-        bmp.Save(conbineSSAndHMPath +playDate+ "_SS_HM.png", System.Drawing.Imaging.ImageFormat.Png);
+        using (var file = File.Create(conbineSSAndHMPath + playDate + "_SS_HM.png")) bmp.Save(file, System.Drawing.Imaging.ImageFormat.Png);
         bmp.Dispose();
         icon.Dispose();
     }

@@ -51,7 +51,7 @@ public class Gaze_Display : MonoBehaviour {
         icon_Transform = move_Icon.GetComponent<RectTransform>();
         // Assigning through the property also sets the canvas and writes the value back under
         // "GazeView".
-        Is_Enable = SaveGame.Load<bool>("GazeView_Enable");
+        Is_Enable = SaveGame.Load<bool>("GazeView");
         canvas.enabled = Is_Enable;
         // The saved number indexes circle_Icon, so it must be 0 or 1. Icon 0 is drawn at 50x50 and
         // any other at 130x130.

@@ -55,6 +55,6 @@ public class Set_LangageText : MonoBehaviour
         {
             texts_Heatmap[i].text = Load_LangageFile.list_HeatMap[i][(int)lang];
         }
-        Text_Modename.text = Mode_Name;
+        Text_Modename.text = Load_LangageFile.Mode_Text;
     }
 }
