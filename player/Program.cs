@@ -14,6 +14,9 @@ static class Program
     static int Main()
     {
         Console.OutputEncoding = new System.Text.UTF8Encoding(false);
+        // A script's exception on another thread is logged, as Unity's console does (App.config
+        // keeps such a thread from ending the game).
+        AppDomain.CurrentDomain.UnhandledException += (s, e) => Engine.LogException((Exception)e.ExceptionObject);
         Scenes.AddAll();
         Engine.LoadNow(Engine.SceneNames.First());
         Engine.Frame();
@@ -100,6 +103,7 @@ static class Program
             case "load":
                 if (!LicenceAccepted()) throw new InvalidOperationException("the licence has not been accepted");
                 Engine.LoadNow(arg);
+                Engine.Frame();
                 break;
             default: throw new FormatException("unknown command: " + line);
         }

@@ -292,13 +292,20 @@ static partial class Scenes
         var heatMap = HeatMapCanvas("HeatMapCanvas", 20, "HeatMapTitle", "SavedNote");
         var line = HeatMapCanvas("LineCanvas", 30, "GazePathTitle");
         var texts = Obj("LangageText").Add<Set_LangageText>();
-        Set(texts, "Text_Modename", Tmp("ModeName", play, "", 640, 690));
+        var modeName = Tmp("ModeName", play, "", 640, 690);
+        Set(texts, "Text_Modename", modeName);
         Set(texts, "texts_PlayScene", new[] { escape, restart, quit }.Select(b => b.GetComponentInChildren<TextMeshProUGUI>())
             .Concat(new[] { Tmp("ShortcutTitle", play, "", 160, 480) }).ToArray());
-        Set(texts, "texts_Shortcut", new[] { Tmp("ShortcutLeft", play, "", 100, 300), Tmp("ShortcutRight", play, "", 260, 300) });
+        var shortcuts = new[] { Tmp("ShortcutLeft", play, "", 100, 300), Tmp("ShortcutRight", play, "", 260, 300) };
+        Set(texts, "texts_Shortcut", shortcuts);
         Set(texts, "texts_Heatmap", new[] { "HeatMapTitle", "GazePathTitle", "SavedNote" }
             .Select(n => Engine.Hierarchy(heatMap).Concat(Engine.Hierarchy(line)).First(g => g.name == n).GetComponent<TextMeshProUGUI>()).ToArray());
         Set(texts, "fontAsset", Font());
+        // The texts that Set_LangageText fills but gives no font.
+        var fonts = Obj("LangageFont").Add<Set_Langage>();
+        Set(fonts, "text_Mode", modeName);
+        Set(fonts, "Texts", new[] { modeName }.Concat(shortcuts).ToArray());
+        Set(fonts, "fontAsset", Font());
         GazeView(heatMap, line);
 
         var bgm = Obj("BGM");
@@ -380,7 +387,7 @@ static partial class Scenes
     {
         MainCamera(new Vector3(0, 4, -22));
         Obj("EventSystemChecker").Add<EventSystemChecker>();
-        var canvas = Layer("NewModeCanvas", 0).transform;
+        var canvas = Layer("NewModeCanvas", 40).transform;
         var floor = Solid("Floor", new Vector3(0, -6, 0), new Vector3(40, 1, 10)).Add<NewMode_Floor>();
         floor.SE = Sound(floor.gameObject);
         floor.boundSound = Clip("Bound_SE");

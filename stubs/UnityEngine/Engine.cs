@@ -106,6 +106,8 @@ namespace UnityEngine
             Time.unscaledDeltaTime = dt;
             RunStarts();
             if (events != null) Safe(events);
+            Time.deltaTime = dt * Time.timeScale;
+            Time.time += Time.deltaTime;
             fixedLeft += dt * Time.timeScale;
             while (fixedLeft >= Time.fixedDeltaTime - 1e-5f)
             {
@@ -117,8 +119,6 @@ namespace UnityEngine
                 Time.inFixed = false;
                 RunStarts();
             }
-            Time.deltaTime = dt * Time.timeScale;
-            Time.time += Time.deltaTime;
             Each("Update");
             Resume(false);
             Resume(true);

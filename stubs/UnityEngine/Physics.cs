@@ -235,7 +235,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = Colliders();
-            var bodies = colliders.Select(c => c.attachedRigidbody).Where(b => b != null).Distinct().ToList();
+            var bodies = Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList();
             foreach (var rb in bodies)
             {
                 var joint = rb.GetComponent<Joint>();
