@@ -437,10 +437,11 @@ namespace UnityEngine
         static void Step(Routine r)
         {
             bool more;
-            try { more = r.body.MoveNext(); }
+            try { more = !r.handle.failed && r.body.MoveNext(); }
             catch (Exception e)
             {
                 LogException(e);
+                r.handle.failed = true;
                 more = false;
             }
             if (!more)
@@ -464,7 +465,12 @@ namespace UnityEngine
                 if (r.wait is WaitForEndOfFrame) ready = endOfFrame;
                 else if (endOfFrame) ready = false;
                 else if (r.wait is WaitForSeconds) ready = Time.time >= r.resumeAt;
-                else if (r.wait is Coroutine) ready = ((Coroutine)r.wait).done;
+                else if (r.wait is Coroutine)
+                {
+                    // A coroutine that waits on one that threw ends with it.
+                    ready = ((Coroutine)r.wait).done;
+                    r.handle.failed = ((Coroutine)r.wait).failed;
+                }
                 else ready = frame > r.frameSet;
                 if (ready) Step(r);
             }
@@ -501,6 +507,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal bool done;
+        internal bool failed;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
