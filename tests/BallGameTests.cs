@@ -24,7 +24,7 @@ namespace Tests
         [Fact]
         public void FiveStagesOfBurstingBallsEndInTheFanfare()
         {
-            var t = new GazeTests.Typist(new PlayerRun());
+            var t = new PlayerRun().Open();
             using (t)
             {
                 t.Say(Start.Concat(new[] { "show" }).ToArray());

@@ -1,9 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Xunit;
 
 namespace Tests
@@ -15,7 +13,7 @@ namespace Tests
         [Fact]
         public void HelperStartsOnceTogglesGazeAndItsPointsMoveTheMarker()
         {
-            var t = new Typist(new PlayerRun());
+            var t = new PlayerRun().Open();
             using (t)
             {
                 t.Wait("args.Data: 1\n", 2);
@@ -41,7 +39,7 @@ namespace Tests
             File.WriteAllText(helper, "#!/bin/sh\necho StartUp\nwhile read l; do echo $l >> said.txt; case $l in mouse_off) echo 1;; mouse_on) " +
                 "echo 'EyeMoTMouse@EyeToScreen@100.9@200.5#EyeMoTMouse@HeadPos@1#EyeMoTMouse@EyeToScreen@300.7@500.2';; exit) exit;; esac; done\n");
             Process.Start("chmod", "+x " + helper).WaitForExit();
-            using (var t = new Typist(run))
+            using (var t = run.Open())
             {
                 t.Wait("args.Data: 1\n", 2);
                 t.Say("button Y_Btn", "key X");
@@ -92,54 +90,5 @@ namespace Tests
             }
         }
 
-        /// <summary>A Player run kept open: Say types commands and returns what they printed.</summary>
-        internal sealed class Typist : IDisposable
-        {
-            readonly Process p;
-            internal readonly StringBuilder All = new StringBuilder();
-
-            internal Typist(PlayerRun run)
-            {
-                var bin = AppDomain.CurrentDomain.BaseDirectory;
-                var exe = Path.GetFullPath(Path.Combine(bin, "../../../../player/bin", new DirectoryInfo(bin).Parent.Name, "net48/Player.exe"));
-                var info = new ProcessStartInfo("mono", "\"" + exe + "\"")
-                {
-                    WorkingDirectory = run.Folder,
-                    UseShellExecute = false,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                };
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                p = Process.Start(info);
-            }
-
-            internal string Say(params string[] commands)
-            {
-                p.StandardInput.Write(string.Join("\n", commands) + "\nshow ~\n");
-                p.StandardInput.Flush();
-                var said = new StringBuilder();
-                for (var line = p.StandardOutput.ReadLine(); line != null && line != "error: no active object named ~"; line = p.StandardOutput.ReadLine())
-                    said.Append(line + "\n");
-                All.Append(said);
-                return said.ToString();
-            }
-
-            /// <summary>Runs frames until the output holds the text so many times (what another process sends).</summary>
-            internal void Wait(string text, int times = 1)
-            {
-                for (int i = 0; i < 400 && Regex.Matches(All.ToString(), Regex.Escape(text)).Count < times; i++)
-                {
-                    Thread.Sleep(25);
-                    Say("frames 1");
-                }
-            }
-
-            public void Dispose()
-            {
-                p.StandardInput.Close();
-                if (!p.WaitForExit(60000)) p.Kill();
-                All.Append(p.StandardOutput.ReadToEnd());
-            }
-        }
     }
 }

@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 
 namespace Tests
 {
@@ -42,8 +45,10 @@ namespace Tests
             return this;
         }
 
-        /// <summary>Types the commands, then ends the input; returns what the Player printed.</summary>
-        public string Run(params string[] commands)
+        internal static readonly string Root = Path.GetFullPath(Path.Combine(RunFolder, "../../../.."));
+
+        /// <summary>Starts the Player in this folder, with the given NAME=value environment settings.</summary>
+        Process Start(params string[] env)
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(RunFolder, "Player.exe") + "\"")
             {
@@ -54,7 +59,14 @@ namespace Tests
                 RedirectStandardError = true,
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var p = Process.Start(info))
+            foreach (var e in env) info.EnvironmentVariables[e.Split('=')[0]] = e.Substring(e.IndexOf('=') + 1);
+            return Process.Start(info);
+        }
+
+        /// <summary>Types the commands, then ends the input; returns what the Player printed.</summary>
+        public string Run(params string[] commands)
+        {
+            using (var p = Start())
             {
                 var output = p.StandardOutput.ReadToEndAsync();
                 var errors = p.StandardError.ReadToEndAsync();
@@ -62,6 +74,51 @@ namespace Tests
                 p.StandardInput.Close();
                 if (!p.WaitForExit(120000)) p.Kill();
                 return output.Result + errors.Result;
+            }
+        }
+
+        /// <summary>A Player kept open, so that a test can read its answer before typing more.</summary>
+        public Session Open(params string[] env) { return new Session(Start(env)); }
+
+        public sealed class Session : IDisposable
+        {
+            readonly Process p;
+            public readonly StringBuilder All = new StringBuilder();
+
+            internal Session(Process p)
+            {
+                this.p = p;
+                p.ErrorDataReceived += (s, e) => { };
+                p.BeginErrorReadLine();
+            }
+
+            /// <summary>Types the commands and returns what they printed (up to a marker command's error line).</summary>
+            public string Say(params string[] commands)
+            {
+                p.StandardInput.Write(string.Join("\n", commands) + "\nshow ~\n");
+                p.StandardInput.Flush();
+                var said = new StringBuilder();
+                for (var line = p.StandardOutput.ReadLine(); line != null && line != "error: no active object named ~"; line = p.StandardOutput.ReadLine())
+                    said.Append(line + "\n");
+                All.Append(said);
+                return said.ToString();
+            }
+
+            /// <summary>Runs frames until the output holds the text so many times (what another process sends).</summary>
+            public void Wait(string text, int times = 1)
+            {
+                for (int i = 0; i < 400 && Regex.Matches(All.ToString(), Regex.Escape(text)).Count < times; i++)
+                {
+                    Thread.Sleep(25);
+                    Say("frames 1");
+                }
+            }
+
+            public void Dispose()
+            {
+                p.StandardInput.Close();
+                if (!p.WaitForExit(60000)) p.Kill();
+                All.Append(p.StandardOutput.ReadToEnd());
             }
         }
 

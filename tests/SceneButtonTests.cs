@@ -8,7 +8,7 @@ namespace Tests
     public class SceneButtonTests
     {
         // Stage 0: every block pointed at for a frame, bottom row first, then each hinged one that `show` finds held for 31 frames (50+ steps).
-        static void Complete(GazeTests.Typist t)
+        static void Complete(PlayerRun.Session t)
         {
             double k = 360 / 24.74 / Math.Tan(Math.PI / 6);
             t.Say(Enumerable.Range(0, 45).SelectMany(n => new[] { "mouse " + (int)(640 + (n % 9 * 2.1 - 8.5) * k) + " " + (int)(360 + (4.2 - 1.8 * (4 - n / 9)) * k), "frames 1" }).ToArray());
@@ -27,7 +27,7 @@ namespace Tests
             var start = run.Run("load Sandbox", "click", "frames 1", "show", "load Sandbox", "key Space", "frames 1", "show", "load Sandbox", "key JoystickButton0", "frames 1", "show", "load Sandbox", "frames 2", "show");
             Assert.Equal(3, Regex.Matches(start, "scene MainScene").Count);
             Assert.Contains("scene Sandbox", start);
-            using (var t = new GazeTests.Typist(run))
+            using (var t = run.Open())
             {
                 t.Say("button Stage_Easy");
                 Complete(t);

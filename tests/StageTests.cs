@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -23,7 +21,7 @@ namespace Tests
             return "mouse " + m.Groups[1] + " " + m.Groups[2];
         }
 
-        internal static string Bottom(Live p)
+        internal static string Bottom(PlayerRun.Session p)
         {
             for (int k = 0; ; k++) if (Y(p.Say("show Cube_easy(Clone):" + k)) < -5) return "Cube_easy(Clone):" + k;
         }
@@ -85,7 +83,7 @@ namespace Tests
         [Fact]
         public void HingedBlocksScoreOnceAtTheirStepAndKnockedBlocksNeverScoreAgain()
         {
-            using (var p = new Live(new PlayerRun()))
+            using (var p = new PlayerRun().Open())
             {
                 p.Say("button Y_Btn", "button Stage_Normal", "frames 2");
                 Hinged(p, "Cube_cylin(Clone)", 50);
@@ -97,7 +95,7 @@ namespace Tests
             }
         }
 
-        static void Hinged(Live p, string block, int steps)
+        static void Hinged(PlayerRun.Session p, string block, int steps)
         {
             var before = p.Say("show " + block);
             var log = new StringBuilder(p.Say(MouseOn(before)));
@@ -119,7 +117,7 @@ namespace Tests
         [Fact]
         public void PointedTitleBricksAnimateAndAPointedFallenBlockIsLifted()
         {
-            using (var p = new Live(new PlayerRun()))
+            using (var p = new PlayerRun().Open())
             {
                 var bricks = p.Say("button Y_Btn", MouseOn(p.Say("show Brick0")), "frames 1", "show Brick0", "show Brick4");
                 Assert.Contains("triggers=[\"BrickAnimation\"", bricks);
@@ -130,47 +128,6 @@ namespace Tests
                 Assert.True(Y(p.Say("show " + block)) > -7, "lifted while pointed at");
                 Assert.True(Y(p.Say("mouse 5 5", "seconds 2", "show " + block)) < -10, "fell once left");
             }
-        }
-    }
-
-    /// <summary>A Player run kept open: each Say types commands and returns what they printed.</summary>
-    sealed class Live : IDisposable
-    {
-        internal static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
-        readonly Process p;
-        public readonly StringBuilder All = new StringBuilder();
-
-        public Live(PlayerRun run, params string[] env)
-        {
-            var exe = Path.Combine(Root, "player/bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48/Player.exe");
-            var info = new ProcessStartInfo("mono", "\"" + exe + "\"")
-            {
-                WorkingDirectory = run.Folder,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-            };
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            foreach (var e in env) info.EnvironmentVariables[e.Split('=')[0]] = e.Substring(e.IndexOf('=') + 1);
-            p = Process.Start(info);
-        }
-
-        public string Say(params string[] commands)
-        {
-            p.StandardInput.Write(string.Join("\n", commands) + "\nshow ~\n");
-            p.StandardInput.Flush();
-            var said = new StringBuilder();
-            for (var line = p.StandardOutput.ReadLine(); line != null && line != "error: no active object named ~"; line = p.StandardOutput.ReadLine())
-                said.AppendLine(line);
-            All.Append(said);
-            return said.ToString();
-        }
-
-        public void Dispose()
-        {
-            p.StandardInput.Close();
-            p.StandardOutput.ReadToEnd();
-            p.WaitForExit(10000);
         }
     }
 }

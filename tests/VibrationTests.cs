@@ -15,14 +15,14 @@ namespace Tests
         [Fact]
         public async Task AKnockedBlockReachesTheDeviceAsNine()
         {
-            var library = Path.Combine(Live.Root, "stubs/VibrationDevice/libptymodem.so");
+            var library = Path.Combine(PlayerRun.Root, "stubs/VibrationDevice/libptymodem.so");
             if (!File.Exists(library) || !File.Exists("/usr/bin/socat"))
             {
                 log.WriteLine("SKIPPED: needs socat and " + library + " (.ci/run installs and builds both)");
                 return;
             }
             var run = new PlayerRun().Accepted();
-            var device = Process.Start(new ProcessStartInfo("bash", "\"" + Live.Root + "/stubs/VibrationDevice/device.sh\" \"" + run.Folder + "\"")
+            var device = Process.Start(new ProcessStartInfo("bash", "\"" + PlayerRun.Root + "/stubs/VibrationDevice/device.sh\" \"" + run.Folder + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -32,7 +32,7 @@ namespace Tests
             try
             {
                 Assert.StartsWith("vibration device: ready on", device.StandardOutput.ReadLine());
-                using (var p = new Live(run, "LD_PRELOAD=" + library, "VIBRATION_PORT=" + run.PathOf("vibration_port")))
+                using (var p = run.Open("LD_PRELOAD=" + library, "VIBRATION_PORT=" + run.PathOf("vibration_port")))
                 {
                     var output = p.Say("button Stage_Easy", "frames 2", StageTests.Mouse(10.7, 1.4), "frames 2");
                     Assert.DoesNotContain("cannot open", output);
@@ -50,7 +50,7 @@ namespace Tests
         [Fact]
         public void WithNoDeviceThePortFailsOnceAndTheStagePlaysOn()
         {
-            using (var p = new Live(new PlayerRun()))
+            using (var p = new PlayerRun().Open())
             {
                 p.Say("button Y_Btn", "button Stage_Easy", "frames 2", "key Alpha1", "frames 2");
                 var block = "show " + StageTests.Bottom(p);
