@@ -472,34 +472,22 @@ static partial class Scenes
         var walls = Walls();
         var outline = Engine.MakePrefab(Obj("Cube_point"));
         var counter = Label("ClearNum", Layer("StageCanvas", 0).transform, "", 160, 690).gameObject;
-        if (hard)
-        {
-            var hit = Obj("MouseHit_Hard").Add<MouseHit_Hard>();
-            Sound(hit.gameObject);
-            hit.original = Block("Cube_hard", new Vector3(0.75f, 0.55f, 0.5f), false);
-            hit.original_cyl = Block("Cube_cylin_hard", new Vector3(0.75f, 0.55f, 0.5f), true);
-            hit.SE = Clip("Hit_SE");
-            hit.wall1 = walls[0];
-            hit.wall2 = walls[1];
-            hit.wall3 = walls[2];
-            hit.Cube_point = outline;
-            hit.picture = picture;
-            hit.Gobj = Follower();
-            Obj("Counter").Add<Clear_num_hard>().obj = counter;
-        }
+        // The two scripts take the same serialized fields.
+        var hit = hard ? (MonoBehaviour)Obj("MouseHit_Hard").Add<MouseHit_Hard>() : Obj("MouseHit_easy").Add<MouseHit_easy>();
+        Sound(hit.gameObject);
+        var scale = hard ? new Vector3(0.75f, 0.55f, 0.5f) : new Vector3(2, 1.7f, 0.5f);
+        Set(hit, "original", Block(hard ? "Cube_hard" : "Cube_easy", scale, false));
+        Set(hit, "original_cyl", Block(hard ? "Cube_cylin_hard" : "Cube_cylin_easy", scale, true));
+        Set(hit, "SE", Clip("Hit_SE"));
+        Set(hit, "wall1", walls[0]);
+        Set(hit, "wall2", walls[1]);
+        Set(hit, "wall3", walls[2]);
+        Set(hit, "Cube_point", outline);
+        Set(hit, "picture", picture);
+        Set(hit, "Gobj", Follower());
+        if (hard) Obj("Counter").Add<Clear_num_hard>().obj = counter;
         else
         {
-            var hit = Obj("MouseHit_easy").Add<MouseHit_easy>();
-            Sound(hit.gameObject);
-            hit.original = Block("Cube_easy", new Vector3(2, 1.7f, 0.5f), false);
-            hit.original_cyl = Block("Cube_cylin_easy", new Vector3(2, 1.7f, 0.5f), true);
-            hit.SE = Clip("Hit_SE");
-            hit.wall1 = walls[0];
-            hit.wall2 = walls[1];
-            hit.wall3 = walls[2];
-            hit.Cube_point = outline;
-            hit.picture = picture;
-            hit.Gobj = Follower();
             counter.Add<Clear_num_easy>();
             // The two signs tagged "Cube" that MouseHit_easy's count takes off.
             Obj("CubeSign1", null, "Cube");
