@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Holds the mute state of the game's sound output.
 /// </summary>
-public class AudioSetting_Canvas : MonoBehaviour
+public static class AudioSetting_Canvas
 {
     // 0 while the sound is on, 1 while muted; BGM_SE_MuteManagement uses it as the icon index.
     public static int num_static = 0;
