@@ -44,7 +44,7 @@ static class Show
         var t = go.transform;
         Line(go.name + " (tag " + go.tag + ", layer " + go.layer + ")");
         Line("  position " + t.position + " rotation " + t.eulerAngles + " scale " + t.localScale);
-        if (t is RectTransform) Line("  on screen " + ((RectTransform)t).anchoredPosition + " size " + ((RectTransform)t).sizeDelta);
+        if (t is RectTransform) Line("  on screen " + (Vector2)t.position + " size " + ((RectTransform)t).sizeDelta);
         else if (Camera.main != null) Line("  on screen " + (Vector2)Camera.main.WorldToScreenPoint(t.position));
         foreach (var c in go.GetComponents<Component>().Where(c => !(c is Transform)))
             Line("  " + c.GetType().Name + ": " + State(c));
