@@ -72,7 +72,7 @@ namespace Tests
                 + "[audio] CaptureCanvas: Camera_SE | [audio] CaptureCanvas: Camera_SE | canvas CaptureCanvas",
                 Seen(output, @"\[audio\] CaptureCanvas: .*|canvas CaptureCanvas|image Shutter"));
             Assert.NotEmpty(run.Files("YOUR_RECORD/ScreenShot"));
-            Assert.All(run.Files("YOUR_RECORD/ScreenShot"), f => Assert.True(Regex.IsMatch(f, @"^\d{14}\.png$")));
+            Assert.All(run.Files("YOUR_RECORD/ScreenShot"), f => Assert.Matches(@"^\d{14}\.png$", f));
         }
     }
 }

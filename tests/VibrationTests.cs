@@ -3,24 +3,15 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests
 {
     public class VibrationTests
     {
-        readonly ITestOutputHelper log;
-        public VibrationTests(ITestOutputHelper log) { this.log = log; }
-
         [Fact]
         public async Task AKnockedBlockReachesTheDeviceAsNine()
         {
             var library = Path.Combine(PlayerRun.Root, "stubs/VibrationDevice/libptymodem.so");
-            if (!File.Exists(library) || !File.Exists("/usr/bin/socat"))
-            {
-                log.WriteLine("SKIPPED: needs socat and " + library + " (.ci/run installs and builds both)");
-                return;
-            }
             var run = new PlayerRun().Accepted();
             var device = Process.Start(new ProcessStartInfo("bash", "\"" + PlayerRun.Root + "/stubs/VibrationDevice/device.sh\" \"" + run.Folder + "\"")
             {
