@@ -36,9 +36,11 @@ namespace Tests
         {
             var run = new PlayerRun();
             var helper = run.PathOf("EyeMoTMouse/EyeMoTMouse.exe");
-            File.WriteAllText(helper, "#!/bin/sh\necho StartUp\nwhile read l; do echo $l >> said.txt; case $l in mouse_off) echo 1;; mouse_on) " +
+            // Written here, then copied by another process: a file this process has held open for
+            // writing may still be open in a Player started meanwhile, and could not be run.
+            File.WriteAllText(helper + ".sh", "#!/bin/sh\necho StartUp\nwhile read l; do echo $l >> said.txt; case $l in mouse_off) echo 1;; mouse_on) " +
                 "echo 'EyeMoTMouse@EyeToScreen@100.9@200.5#EyeMoTMouse@HeadPos@1#EyeMoTMouse@EyeToScreen@300.7@500.2';; exit) exit;; esac; done\n");
-            Process.Start("chmod", "+x " + helper).WaitForExit();
+            Process.Start("install", "-m 755 \"" + helper + ".sh\" \"" + helper + "\"").WaitForExit();
             using (var t = run.Open())
             {
                 t.Wait("args.Data: 1\n", 2);

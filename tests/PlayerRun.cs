@@ -15,6 +15,7 @@ namespace Tests
     public class PlayerRun
     {
         public readonly string Folder;
+        internal static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         // The Player's run folder, as its build prepares it: player/bin/<configuration>/net48.
         static readonly string RunFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
             "../../../../player/bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48"));
@@ -22,7 +23,8 @@ namespace Tests
         public PlayerRun()
         {
             Folder = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
-            Copy(Path.Combine(RunFolder, "Assets"), Path.Combine(Folder, "Assets"));
+            // The data files as the repository holds them, not as a user's run of the Player left them.
+            Copy(Path.Combine(Root, "Assets"), Path.Combine(Folder, "Assets"));
             Copy(Path.Combine(RunFolder, "EyeMoTMouse"), Path.Combine(Folder, "EyeMoTMouse"));
             Directory.CreateDirectory(Path.Combine(Folder, "YOUR_RESOURCES/BGM"));
         }
@@ -45,7 +47,6 @@ namespace Tests
             return this;
         }
 
-        internal static readonly string Root = Path.GetFullPath(Path.Combine(RunFolder, "../../../.."));
 
         /// <summary>Starts the Player in this folder, with the given NAME=value environment settings.</summary>
         Process Start(params string[] env)

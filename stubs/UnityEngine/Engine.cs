@@ -157,12 +157,6 @@ namespace UnityEngine
             pendingLoad = def;
         }
 
-        internal static void RequestLoad(int index)
-        {
-            if (index < 0 || index >= scenes.Count) throw new ArgumentException("Scene index " + index + " is not in the build settings");
-            pendingLoad = scenes[index];
-        }
-
         static void Load(SceneDef def)
         {
             var old = active;
@@ -432,7 +426,6 @@ namespace UnityEngine
             return r.handle;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == owner); }
 
         static void Step(Routine r)
         {

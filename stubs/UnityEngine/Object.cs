@@ -143,8 +143,6 @@ namespace UnityEngine
             return c;
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public static GameObject Find(string name)
         {
             return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
@@ -198,7 +196,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public enum Space { World, Self }

@@ -106,7 +106,6 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(Key(name)); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 
         public static float GetAxis(string name)
         {
@@ -218,7 +217,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Texture : Object
@@ -319,16 +317,13 @@ namespace UnityEngine.SceneManagement
         public string name { get { return data != null && data.loaded ? data.name : null; } }
         public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
         public string path { get { return name == null ? null : Engine.ScenePath(name); } }
-        public bool IsValid() { return data != null && data.loaded; }
     }
 
     public static class SceneManager
     {
         public static event Events.UnityAction<Scene, Scene> activeSceneChanged;
-        public static int sceneCount { get { return 1; } }
 
         public static void LoadScene(string sceneName) { Engine.RequestLoad(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Engine.RequestLoad(sceneBuildIndex); }
         public static Scene GetActiveScene() { return new Scene(Engine.active); }
 
         // Loading is single, so the one loaded scene is the active one.
