@@ -103,7 +103,6 @@ namespace UnityEngine
         {
             frame++;
             float dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
-            Time.unscaledDeltaTime = dt;
             RunStarts();
             if (events != null) Safe(events);
             Time.deltaTime = dt * Time.timeScale;
@@ -477,8 +476,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float fixedTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static int frameCount { get { return Engine.frame; } }
 
         static float frameDelta;
 
