@@ -456,6 +456,7 @@ static partial class Scenes
         Set(localize, "dropdown", Dropdown("LanguageDropdown", canvas, 1100, 680));
         foreach (var key in new[] { "Time", "Score", "Stage", "Language" })
             Set(Tmp(key + "Label", canvas, key, key == "Language" ? 960 : 40, key == "Time" ? 690 : key == "Score" ? 650 : key == "Stage" ? 610 : 680).gameObject.Add<Translation>(), "key", key);
+        Btn("GazeButton", canvas, "Gaze input", 1180, 60).tag = "exe_awake";
         var toTitle = Ui("TitleClick", canvas, 100, 60, 120, 60);
         toTitle.Add<Image>();
         Sound(toTitle);

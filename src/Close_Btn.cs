@@ -9,7 +9,7 @@ public class Close_Btn : MonoBehaviour
 	public void Pause_Close()
 	{
 		Decision_SE.PlayOneShot(Decision_SE.clip);  //音源を再生
-		PauseUI.SetActive(false);  //ポーズ画面のUIを非表示
+		PauseUI.GetComponent<Canvas>().enabled = false;  //ポーズ画面のUIを非表示
 		// Restoring 1 resumes physics, FixedUpdate and deltaTime-driven motion.
 		Time.timeScale = 1f;  //TimeScaleを1に設定
 	}

@@ -25,7 +25,13 @@ namespace Tests
                 Assert.Contains(White, t.Say("show GazeButton"));
                 Assert.Contains(White, t.Say("button Stage_Easy", "frames 2", "show GazeButton"));
                 Assert.Contains(Grey, t.Say("key X", "show GazeButton"));
-                var closed = t.Say("key T", "frames 2", "key Return", "frames 1", "key X");
+                var ballGame = t.Say("key X", "key T", "frames 2", "button NewMode", "frames 3", "show GazeButton");
+                ballGame = ballGame.Substring(ballGame.IndexOf("Scenes: Replaced, New_Mode"));
+                Assert.Contains(White, ballGame);
+                Assert.DoesNotContain("at Exe_Awake", ballGame);
+                Assert.Contains(Grey, t.Say("button GazeButton", "show GazeButton"));
+                Assert.Contains(White, t.Say("button GazeButton", "show GazeButton"));
+                var closed = t.Say("key Return", "frames 1", "key X");
                 Assert.Contains("NullReferenceException: Object reference not set to an instance of an object\n  at Exe_Awake.ClickedGazeBtn", closed);
             }
             Assert.Single(Regex.Matches(t.All.ToString(), "args.Data: StartUp"));

@@ -54,12 +54,14 @@ namespace Tests
         public void PStopsGameTimeAndShowsThePauseCanvasAndCloseResumes()
         {
             var output = new PlayerRun().Accepted().Run("key Alpha1", "seconds 1", "key P", "show", "seconds 2", "show", "key P",
-                "seconds 1", "show", "key P", "button PauseClose", "seconds 1", "show");
-            Assert.Equal("canvas PauseCanvas (order 50): shown | canvas PauseCanvas (order 50): shown | canvas PauseCanvas (order 50): hidden | "
-                + "[audio] PauseClose: Decision_SE", Seen(output, @"canvas PauseCanvas.*|\[audio\] PauseClose: .*"));
+                "seconds 1", "show", "key P", "button PauseClose", "seconds 1", "key P", "show", "seconds 1", "show", "key P", "seconds 1", "show");
+            const string Shown = "canvas PauseCanvas (order 50): shown | ", Hidden = "canvas PauseCanvas (order 50): hidden";
+            Assert.Equal(Shown + Shown + Hidden + " | [audio] PauseClose: Decision_SE | " + Shown + Shown + Hidden,
+                Seen(output, @"canvas PauseCanvas.*|\[audio\] PauseClose: .*"));
             var counts = Regex.Matches(output, "text countup: .*").Cast<Match>().Select(m => m.Value).ToArray();
             Assert.Equal(counts[0], counts[1]);
-            Assert.Equal(3, counts.Distinct().Count());
+            Assert.Equal(counts[3], counts[4]);
+            Assert.Equal(4, counts.Distinct().Count());
         }
 
         [Fact]

@@ -66,7 +66,7 @@ namespace Tests
                 .Concat(lines.Skip(1).Take(keyed - 1)), new UTF8Encoding(false));
             var output = run.Run("choose LanguageDropdown 1", "show", "button NewMode", "frames 2", "show");
             Assert.Equal("text Stage_Easy_Label: \"かんたん\" | text GazeButton_Label: \"視線入力\" | false | "
-                + "text TimeLabel: \"時間\" | text ScoreLabel: \"Score\" | text LanguageLabel: \"言語\"",
+                + "text TimeLabel: \"時間\" | text ScoreLabel: \"Score\" | text LanguageLabel: \"言語\" | text GazeButton_Label: \"Gaze input\"",
                 Seen(output, @"text (Stage_Easy|GazeButton)_Label: .*|text (Time|Score|Language)Label: .*|false$"));
         }
 
