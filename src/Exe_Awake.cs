@@ -114,9 +114,10 @@ public class Exe_Awake : MonoBehaviour
         }
         else
         {
-            // Destroy takes effect at the end of the frame, so the rest of Start still runs on the
-            // duplicate; its eye_image is never set there.
+            // Destroy takes effect at the end of the frame, so the duplicate leaves Start here; its
+            // eye_image is never set.
             Destroy(this.gameObject);
+            return;
         }
 
         //二度目以降このブロックは通らない
@@ -176,9 +177,8 @@ public class Exe_Awake : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Return))
         {
-            // After the helper exits, cmdprocess_Exited sets the field to null, and this check
-            // then throws.
-            if (cmdprocess.HasExited == false)
+            // After the helper exits, or after an earlier Return, the field is null.
+            if (cmdprocess != null && cmdprocess.HasExited == false)
             {
                 cmdprocess.CloseMainWindow();
                 cmdprocess.Dispose();
@@ -240,10 +240,14 @@ public class Exe_Awake : MonoBehaviour
     {
         if (cmdprocess != null)
         {
+            // cmdprocess_Exited would dispose and null the field while this block still uses it.
+            cmdprocess.Exited -= cmdprocess_Exited;
             cmdprocess.StandardInput.WriteLine("exit");
             // The helper is given up to 1.5 seconds to close on "exit" before it is killed.
-            cmdprocess.WaitForExit(1500);
-            cmdprocess.Kill();
+            if (!cmdprocess.WaitForExit(1500))
+            {
+                cmdprocess.Kill();
+            }
             cmdprocess.Dispose();
             cmdprocess = null;
         }
@@ -263,7 +267,10 @@ public class Exe_Awake : MonoBehaviour
             //ボタンの色を変更
             eye_image.color = new Color(1f, 1f, 1f);
             //視線（目玉）マウスの処理開始
-            cmdprocess.StandardInput.WriteLine("mouse_on");
+            if (cmdprocess != null)
+            {
+                cmdprocess.StandardInput.WriteLine("mouse_on");
+            }
             // X_Push is static, so the on/off state carries across scenes and into the next Start.
             X_Push = true;
 
@@ -273,7 +280,10 @@ public class Exe_Awake : MonoBehaviour
             //ボタンの色を変更
             eye_image.color = new Color(0.3f, 0.3f, 0.3f);
             //視線（目玉）マウスの処理終了
-            cmdprocess.StandardInput.WriteLine("mouse_off");
+            if (cmdprocess != null)
+            {
+                cmdprocess.StandardInput.WriteLine("mouse_off");
+            }
 
             X_Push = false;
         }

@@ -146,7 +146,7 @@ public class GazeView : MonoBehaviour
         PlayData.Add(playDate);
         //タイトル入力
         sw.WriteLine(resolution[0].ToString()+","+ resolution[1].ToString() + "," + (datacount).ToString() + ",30");
-        for (int i = 0; i < (countend - 1); i++)
+        for (int i = 0; i < countend; i++)
         {
             sw.Write(GameTime[i].ToString("f3"));//時間
             sw.Write(",");
@@ -242,9 +242,9 @@ public class GazeView : MonoBehaviour
         }
         //記録用のファイル名を入れておく
         gazeViewSceenShot_1Second = gazeViewSceenShot_1SecondPath + playDate + ".png";
-        // The capture is written at the end of the frame, not at once. Its name must match
-        // gazeViewSceenShot_1Second, which is built from the same playDate.
-        ScreenCapture.CaptureScreenshot(@"..\YOUR_RECORD\" + playDate + ".png");
+        // The capture is written at the end of the frame, not at once. It is written to the full
+        // path of gazeViewSceenShot_1Second, the file ConbineSSAndHM_Method opens.
+        ScreenCapture.CaptureScreenshot(Path.GetFullPath(gazeViewSceenShot_1Second));
     }
 
     private void ConbineSSAndHM_Method()

@@ -25,8 +25,9 @@ public class Manager : MonoBehaviour
     {
 
         // After LoadScene the active scene keeps its old name until the next frame, so quitting
-        // from MainScene does not happen in the same frame.
-        if (Input.GetKey(KeyCode.Escape))
+        // from MainScene does not happen in the same frame; GetKeyDown keeps a held key from
+        // quitting in the next one.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             GetComponent<AudioSource>().PlayOneShot(SE);
 
@@ -68,7 +69,7 @@ public class Manager : MonoBehaviour
         }
 
         //タイトルに戻る
-        if (Input.GetKey(KeyCode.T))
+        if (Input.GetKeyDown(KeyCode.T))
         {
             GetComponent<AudioSource>().PlayOneShot(SE);
             //TitleSceneに遷移しシーンを切り替える
@@ -76,7 +77,7 @@ public class Manager : MonoBehaviour
         }
 
         //ステージ1に飛ぶ
-        if (Input.GetKey(KeyCode.Alpha1))
+        if (Input.GetKeyDown(KeyCode.Alpha1))
         {
             GetComponent<AudioSource>().PlayOneShot(SE);
             // The stage index is 0-based: key 1 selects stage 0. It is set before loading so that
@@ -86,7 +87,7 @@ public class Manager : MonoBehaviour
         }
 
         //ステージ2に飛ぶ
-        if (Input.GetKey(KeyCode.Alpha2))
+        if (Input.GetKeyDown(KeyCode.Alpha2))
         {
             GetComponent<AudioSource>().PlayOneShot(SE);
             MouseHit.stagenum = 1;
@@ -94,7 +95,7 @@ public class Manager : MonoBehaviour
         }
 
         //ステージ3に飛ぶ
-        if (Input.GetKey(KeyCode.Alpha3))
+        if (Input.GetKeyDown(KeyCode.Alpha3))
         {
             GetComponent<AudioSource>().PlayOneShot(SE);
             MouseHit.stagenum = 2;
@@ -102,7 +103,7 @@ public class Manager : MonoBehaviour
         }
 
         //シーンをリロード
-        if (Input.GetKey(KeyCode.R))
+        if (Input.GetKeyDown(KeyCode.R))
         {
             GetComponent<AudioSource>().PlayOneShot(SE);
             // Reloads whichever scene is active, while RestartButton always loads MainScene.

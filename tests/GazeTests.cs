@@ -31,9 +31,10 @@ namespace Tests
                 Assert.DoesNotContain("at Exe_Awake", ballGame);
                 Assert.Contains(Grey, t.Say("button GazeButton", "show GazeButton"));
                 Assert.Contains(White, t.Say("button GazeButton", "show GazeButton"));
-                var closed = t.Say("key Return", "frames 1", "key X");
-                Assert.Contains("NullReferenceException: Object reference not set to an instance of an object\n  at Exe_Awake.ClickedGazeBtn", closed);
+                Assert.Contains(Grey, t.Say("key Return", "frames 1", "key Return", "frames 1", "key X", "show GazeButton"));
+                Assert.Contains(White, t.Say("key X", "show GazeButton"));
             }
+            Assert.DoesNotContain("at Exe_Awake", t.All.ToString());
             Assert.Single(Regex.Matches(t.All.ToString(), "args.Data: StartUp"));
         }
 

@@ -28,7 +28,7 @@ namespace Tests
         public void EscGoesFromStageToTitleWithoutQuittingThenQuitsAndEQuits()
         {
             var run = new PlayerRun().Accepted();
-            Assert.Equal("scene MainScene | scene TitleScene", Seen(run.Run("key Alpha1", "frames 1", "show", "key Escape", "show", "key Escape", "show"), @"scene \w+"));
+            Assert.Equal("scene MainScene | scene TitleScene", Seen(run.Run("key Alpha1", "frames 1", "show", "hold Escape", "frames 3", "release Escape", "show", "key Escape", "show"), @"scene \w+"));
             Assert.Equal("", Seen(run.Run("key E", "show"), @"scene \w+"));
         }
 
