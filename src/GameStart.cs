@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-//「正ロジック」マウスクリック・スペースキー・ジョイスティックでMainSceneに移動する
+//マウスクリック・スペースキー・ジョイスティックでMainSceneに移動する
 public class GameStart : MonoBehaviour
 {
     void Start()

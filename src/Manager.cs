@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using System.Net.Sockets;
 using UnityEngine.UI;
 
-//「必須ロジック」
 //キー操作とボタンによるシーン遷移・終了を管理する
 public class Manager : MonoBehaviour
 {
