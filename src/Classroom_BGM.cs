@@ -134,7 +134,7 @@ public class Selected_BGM : MonoBehaviour {
         // A scene's position in sceneBGMEntry is the index passed to SetAudioClip.
         var num_list = sceneBGMEntry.ToList();
         foreach (string name in sceneBGMEntry) {
-            GameObject bgmDropdownObjs = Instantiate(bgmDropdownObj) as GameObject;
+            GameObject bgmDropdownObjs = Instantiate(bgmDropdownObj);
             bgmDropdownObjs.transform.SetParent(bgmDropdownObj_Parent, false);
             bgmDropdownObjs.GetComponentInChildren<TextMeshProUGUI>().text = " " + name;
 

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class MouseHit_Hard : MonoBehaviour
 {
-    int i = new int();
-    int j = new int();
+    int i;
+    int j;
     public GameObject original;
     public GameObject original_cyl;//円柱オブジェクト
     public int object_num;//オブジェクトの個数
@@ -39,7 +39,6 @@ public class MouseHit_Hard : MonoBehaviour
         Cube_points = new GameObject[100, 100];
         break_count = new int[100, 100];
         Dangle_flag = new int[100, 100];
-        Cubes = new GameObject[100, 100];
 
 
 
@@ -57,32 +56,32 @@ public class MouseHit_Hard : MonoBehaviour
                 if (Dangle_flag[i, j] == 2)
                 {
                     //キューブを生成
-                    Cubes[i, j] = Instantiate(original_cyl) as GameObject;
+                    Cubes[i, j] = Instantiate(original_cyl);
                     // Cylinders sit at z -0.05 and plain blocks at z -0.01, each offset from its
                     // outline at z 0.
                     Cubes[i, j].transform.Translate(i * 0.8f + 10, (-j) * 0.6f + 1.4f, -0.05f);
                     //原点部分を生成
-                    Cube_points[i, j] = Instantiate(Cube_point) as GameObject;
+                    Cube_points[i, j] = Instantiate(Cube_point);
                     Cube_points[i, j].transform.Translate(i * 0.8f + 10, (-j) * 0.6f + 1.4f, 0);//原点
 
                     // Parenting to picture makes the outlines move with the picture.
                     Cube_points[i, j].transform.parent = picture.transform;
 
                     // One of three hinge anchors is picked, each equally likely.
-                    int chioce = Random.Range(0, 3);
-                    if (chioce == 0)
+                    int choice = Random.Range(0, 3);
+                    if (choice == 0)
                     { Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.3f, 0.1f, 0.0f); }
-                    if (chioce == 1)
+                    if (choice == 1)
                     { Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.1f, 0.2f, 0.0f); }
-                    if (chioce == 2)
+                    if (choice == 2)
                     { Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(0.3f, -0.1f, 0.0f); }
                     
                 }
                 else
                 {
-                    Cubes[i, j] = Instantiate(original) as GameObject;
+                    Cubes[i, j] = Instantiate(original);
                     Cubes[i, j].transform.Translate(i * 0.8f + 10, (-j) * 0.6f + 1.4f, -0.01f);
-                    Cube_points[i, j] = Instantiate(Cube_point) as GameObject;
+                    Cube_points[i, j] = Instantiate(Cube_point);
                     Cube_points[i, j].transform.Translate(i * 0.8f + 10, (-j) * 0.6f + 1.4f, 0);//原点
 
                     Cube_points[i, j].transform.parent = picture.transform;
