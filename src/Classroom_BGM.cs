@@ -101,7 +101,7 @@ public class Selected_BGM : MonoBehaviour {
         //mp3ファイルの削除
         foreach (FileInfo f in fileinfo)
         {
-            if (((f.Attributes) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+            if ((f.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                 f.Attributes = FileAttributes.Normal;
 
             // Each MP3 is deleted after conversion, so the next launch does not convert it again.

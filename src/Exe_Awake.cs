@@ -131,7 +131,7 @@ public class Exe_Awake : MonoBehaviour
             cmdprocess.StartInfo.FileName = Application.dataPath + "/../EyeMoTMouse\\EyeMoTMouse.exe";
             cmdprocess.StartInfo.Arguments = "30";
             cmdprocess.EnableRaisingEvents = true;
-            cmdprocess.Exited += new EventHandler(cmdprocess_Exited);
+            cmdprocess.Exited += cmdprocess_Exited;
             // Redirecting standard input and output requires UseShellExecute to be false.
             cmdprocess.StartInfo.UseShellExecute = false;//シェル起動フラグ（cmdからの起動時
             cmdprocess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;

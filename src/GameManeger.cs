@@ -191,11 +191,8 @@ public class GameManeger : MonoBehaviour
             }
             #endregion
 
-            //タッチした箇所の座標　
-            var point = hit.point;
-
             //タッチした箇所の地点をレイヤーにより計算
-            point = sphere.transform.InverseTransformPoint(hit.point);
+            var point = sphere.transform.InverseTransformPoint(hit.point);
 
             //左右入力
             if (point.x < -0.1)

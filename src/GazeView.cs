@@ -145,7 +145,7 @@ public class GazeView : MonoBehaviour
         StreamWriter sw = new StreamWriter(logFolderDirectory + "/" + playDate + ".csv", true, enc);//csvファイルを出力するフォルダ
         PlayData.Add(playDate);
         //タイトル入力
-        sw.WriteLine(resolution[0].ToString()+","+ resolution[1].ToString() + "," + (datacount).ToString() + ",30");
+        sw.WriteLine(resolution[0].ToString()+","+ resolution[1].ToString() + "," + datacount.ToString() + ",30");
         for (int i = 0; i < countend; i++)
         {
             sw.Write(GameTime[i].ToString("f3"));//時間

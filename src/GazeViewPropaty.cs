@@ -23,8 +23,7 @@ public class GazeViewPropaty : MonoBehaviour {
             enable_Text.text = "OFF";
         }
 
-        int current_num = 0;
-        current_num = SaveGame.Load<int>("GazeView_Sprite_Num");
+        int current_num = SaveGame.Load<int>("GazeView_Sprite_Num");
         // The saved icon is shown at full colour and the others are dimmed to 30 percent.
         for (int i = 0; i < IconButton.Length; i++)
         {

@@ -55,7 +55,6 @@ public class Localize : MonoBehaviour
         Key_Japanese = split_Keyword[2];
 
         //Read rows, words in a row and wrote them down in a dictionary
-        int line_No = 0;
         for (int i = 1; i < all_Contents.Length; i++)
         {
             // Lines starting with "#", including "##" subheadings, are skipped.
@@ -71,13 +70,12 @@ public class Localize : MonoBehaviour
                 // Column 0 is the key. A duplicate key throws from Dictionary.Add.
                 _localizeData.Add(words[0], _localizeWord);
             }
-            line_No++;
         }
         // Read after the table is built and before texts are set, so the saved language applies at
         // once.
         langage = SaveGame.Load<Langage>("Langage", Langage.English);
         #endregion
-        #region .
+        #region Set the texts and the language dropdown.
         for (int i = 0; i < array_Translation.Length; i++)
         {
             array_Translation[i].Set_Font(FontAsset);

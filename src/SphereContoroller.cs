@@ -112,7 +112,7 @@ public class SphereContoroller : MonoBehaviour
                 //左
                 case "Left":
                     //力を加える
-                    rb.AddForce(Vector3.left * (((3 + rb.velocity.x))*20), ForceMode.Acceleration);
+                    rb.AddForce(Vector3.left * ((3 + rb.velocity.x) * 20), ForceMode.Acceleration);
                     // The sideways acceleration fades as speed nears 3: (3 + vx)*20 is 60 at rest,
                     // 20 at vx = -2 and 0 at vx = -3.
                     break;
@@ -120,7 +120,7 @@ public class SphereContoroller : MonoBehaviour
                 //右
                 case "Right":
                     //力を加える
-                    rb.AddForce(Vector3.right * (((3 - rb.velocity.x))*20), ForceMode.Acceleration);
+                    rb.AddForce(Vector3.right * ((3 - rb.velocity.x) * 20), ForceMode.Acceleration);
                     // This mirrors Left: (3 - vx)*20 falls to 0 at vx = 3.
                     break;
 
