@@ -132,7 +132,7 @@ public class Selected_BGM : MonoBehaviour {
 
     IEnumerator CreateBGMEntry() {
         // A scene's position in sceneBGMEntry is the index passed to SetAudioClip.
-        var num_list = sceneBGMEntry.ToList();
+        var entry_list = sceneBGMEntry.ToList();
         foreach (string name in sceneBGMEntry) {
             GameObject bgmDropdownObjs = Instantiate(bgmDropdownObj);
             bgmDropdownObjs.transform.SetParent(bgmDropdownObj_Parent, false);
@@ -160,9 +160,9 @@ public class Selected_BGM : MonoBehaviour {
             // in file order.
             drp.onValueChanged.AddListener(delegate (int a) {
                 SaveGame.Save(bgm_name_data + name, drp.captionText.text);
-                Debug.Log("bgm_name_data-> " + drp.captionText.text + ":" + num_list.IndexOf(name));      //保存したデータの確認
+                Debug.Log("bgm_name_data-> " + drp.captionText.text + ":" + entry_list.IndexOf(name));      //保存したデータの確認
 
-                StartCoroutine(TestBGM_Play(num_list.IndexOf(name), drp.value));
+                StartCoroutine(TestBGM_Play(entry_list.IndexOf(name), drp.value));
             });
             bgmDropdownValue_List.Add(drp.value);
             yield return null;
@@ -239,12 +239,12 @@ public class SetBGM : MonoBehaviour
     {
         // Stages 0 to 2 shift up by one because entry 0 is used for the title. For example,
         // stagenum 2 reads entry 3; other values pass through unchanged.
-        int s = MouseHit.stagenum;
-        if (s == 0) { s = 1; }
-        else if (s == 1) { s = 2; }
-        else if (s == 2) { s = 3; }
+        int scene_num = MouseHit.stagenum;
+        if (scene_num == 0) { scene_num = 1; }
+        else if (scene_num == 1) { scene_num = 2; }
+        else if (scene_num == 2) { scene_num = 3; }
 
-        audiosource.clip = Selected_BGM.SetAudioClip(s);
+        audiosource.clip = Selected_BGM.SetAudioClip(scene_num);
 
         if (audiosource.clip == null)
         {

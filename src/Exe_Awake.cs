@@ -33,7 +33,7 @@ public class Exe_Awake : MonoBehaviour
     const string MOUSE_OFF = "1";
 
     //受け取った文字列を格納する
-    string s;
+    string received_Data;
 
     GameObject cautionCanvas;
 
@@ -199,10 +199,10 @@ public class Exe_Awake : MonoBehaviour
             Debug.Log("args.Data: " + args.Data);
 
             //送信されたデータの前後の空白を取り除いてデータを格納する
-            s = args.Data.Trim();
+            received_Data = args.Data.Trim();
 
             //受け取った文字を見てどうするか
-            switch (s)
+            switch (received_Data)
             {
                 case MOUSE_ON:
                     Debug.Log("Yes!");
@@ -220,9 +220,9 @@ public class Exe_Awake : MonoBehaviour
             }
 
             //「EyeMoTMouse」から送信されたデータはここで処理をする
-            if (s.Contains("EyeMoTMouse"))
+            if (received_Data.Contains("EyeMoTMouse"))
             {
-                TobiiDataSepManage(s);
+                TobiiDataSepManage(received_Data);
             }
         }
     }

@@ -97,16 +97,16 @@ public class MouseHit : MonoBehaviour
 
                         // In this stage all three choices set the same anchor, so the roll has no
                         // effect on the result.
-                        int chc = Random.Range(0, 3);
-                        if (chc == 0)
+                        int choice = Random.Range(0, 3);
+                        if (choice == 0)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.6f, 0.4f, 0);
                         }
-                        if (chc == 1)
+                        if (choice == 1)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.6f, 0.4f, 0);
                         }
-                        if (chc == 2)
+                        if (choice == 2)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.6f, 0.4f, 0);
                         }
@@ -143,16 +143,16 @@ public class MouseHit : MonoBehaviour
                         Cube_points[i, j] = Instantiate(Cube_point);
                         Cube_points[i, j].transform.Translate(i * 1.1f + 10.2f, -j * 1.2f + 1.6f, 0f);
                         Cube_points[i, j].transform.parent = picture.transform;
-                        int chc = Random.Range(0, 3);
-                        if (chc == 0)
+                        int choice = Random.Range(0, 3);
+                        if (choice == 0)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.3f, 0.1f, 0);
                         }
-                        if (chc == 1)
+                        if (choice == 1)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.1f, 0.2f, 0);
                         }
-                        if (chc == 2)
+                        if (choice == 2)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(0.3f, -0.1f, 0);
                         }
@@ -188,16 +188,16 @@ public class MouseHit : MonoBehaviour
                         Cube_points[i, j] = Instantiate(Cube_point);
                         Cube_points[i, j].transform.Translate(i * 0.8f + 10.0f, -j * 0.6f + 1.4f, 0f);
                         Cube_points[i, j].transform.parent = picture.transform;
-                        int chc = Random.Range(0, 3);
-                        if (chc == 0)
+                        int choice = Random.Range(0, 3);
+                        if (choice == 0)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.3f, 0.1f, 0);
                         }
-                        if (chc == 1)
+                        if (choice == 1)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.1f, 0.2f, 0);
                         }
-                        if (chc == 2)
+                        if (choice == 2)
                         {
                             Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(0.3f, -0.1f, 0);
                         }

@@ -55,16 +55,16 @@ public class MouseHit_easy : MonoBehaviour
                     Cube_points[i, j].transform.Translate(i * 2.1f + 10.7f, -j * 1.8f + 1.4f, 0.0f);
                     Cube_points[i, j].transform.parent = picture.transform;
                     // All three choices set the same anchor, so the roll has no effect.
-                    int chc = Random.Range(0, 3);
-                    if (chc == 0)
+                    int choice = Random.Range(0, 3);
+                    if (choice == 0)
                     {
                         Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.6f, 0.4f, 0);
                     }
-                    if (chc == 1)
+                    if (choice == 1)
                     {
                         Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.6f, 0.4f, 0);
                     }
-                    if (chc == 2)
+                    if (choice == 2)
                     {
                         Cubes[i, j].GetComponent<HingeJoint>().anchor = new Vector3(-0.6f, 0.4f, 0);
                     }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class Profiler : MonoBehaviour
 {
-    int CPU;
+    int usedMemory;
 
     void Start()
     {
@@ -14,9 +14,9 @@ public class Profiler : MonoBehaviour
     {
         var fps = 1f / Time.deltaTime;
         // Managed heap size in bytes. The log uses integer division by 1024 to show KB.
-        CPU = (int)System.GC.GetTotalMemory(false);
+        usedMemory = (int)System.GC.GetTotalMemory(false);
 
-        Debug.Log("CPU:" + (CPU/1024).ToString());
+        Debug.Log("CPU:" + (usedMemory/1024).ToString());
         Debug.Log("fps:" + fps.ToString());
     }
 }

@@ -16,7 +16,7 @@ public class Set_LangageText : MonoBehaviour
     public static string Mode_Name { get; set; }
 
     string leftChunk_ShortcutMenu = "";
-    string rightChulk_ShortcutMenu = "";
+    string rightChunk_ShortcutMenu = "";
     void Start()
     {
         Set_Langage(Load_LangageFile.Langage);
@@ -45,11 +45,11 @@ public class Set_LangageText : MonoBehaviour
             {
                 // Each entry is followed by a blank line for spacing.
                 leftChunk_ShortcutMenu += Load_LangageFile.list_Shortcut[i][(int)lang] + "\n\n";
-                rightChulk_ShortcutMenu += Load_LangageFile.list_Shortcut[i + length][(int)lang] + "\n\n";
+                rightChunk_ShortcutMenu += Load_LangageFile.list_Shortcut[i + length][(int)lang] + "\n\n";
             }
         }
         texts_Shortcut[0].text = leftChunk_ShortcutMenu;
-        texts_Shortcut[1].text = rightChulk_ShortcutMenu;
+        texts_Shortcut[1].text = rightChunk_ShortcutMenu;
         //ヒートマップメニューの設定
         for (int i = 0; i < texts_Heatmap.Length; i++)
         {

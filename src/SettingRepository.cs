@@ -25,14 +25,14 @@ public class SettingRepository : MonoBehaviour
 
     void Awake()
     {
-        Check_ExitFile(Application.dataPath + SavePath);
+        Check_ExistFile(Application.dataPath + SavePath);
     }
 
     /// <summary>
     /// Creates the parent folder (this does nothing if it already exists) and writes the defaults
     /// when the file is missing.
     /// </summary>
-    static void Check_ExitFile(string path)
+    static void Check_ExistFile(string path)
     {
         if (!Directory.Exists(path))
         {
@@ -90,7 +90,7 @@ public class SettingRepository : MonoBehaviour
     {
         var path = Application.dataPath + SavePath;
 
-        Check_ExitFile(path);
+        Check_ExistFile(path);
 
         var xmlDoc = XElement.Load(path);
 

@@ -22,8 +22,8 @@ public class TitleManager : MonoBehaviour
         {
             // A copy of the index, so each listener keeps its own button number rather than the
             // final value of i.
-            int temp = i;
-            button_SceneMove[i].onClick.AddListener(() => SelectScene(temp, button_SceneMove[temp].gameObject));
+            int index = i;
+            button_SceneMove[i].onClick.AddListener(() => SelectScene(index, button_SceneMove[index].gameObject));
         }
     }
 
